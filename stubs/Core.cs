@@ -58,7 +58,6 @@ namespace Welririx.Core.Data
 				using (NpgsqlConnection conn = new NpgsqlConnection(ConfigurationManager.ConnectionStrings[provider].ConnectionString))
 				using (NpgsqlCommand cmd = new NpgsqlCommand(sql, conn))
 				{
-					cmd.Parameters.AddRange(parameters ?? new IDataParameter[0]);
 					new NpgsqlDataAdapter(cmd).Fill(ds);
 				}
 				return Result.Success;
